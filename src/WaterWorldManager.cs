@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public class WaterWorldManager : WorldManager {
+    /// <summary>
+    /// Registers as the shared WorldManager or destroys its own GameObject when another already
+    /// exists.
+    /// </summary>
+    public override void Awake()
+    {
+        // Check if instance already exists
+        if (WorldManager.instance == null)
+        {
+            // if not, set instance to this
+            WorldManager.instance = this;
+        }
+        // If instance already exists and it's not this:
+        else if (WorldManager.instance != this)
+        {
+            // Then destroy this. This enforces our singleton pattern,
+            // meaning there can only ever be one instance of a WorldManager.
+            Object.Destroy(this.gameObject);
+        }
+        // Runs even on a destroyed duplicate; this level turns shadows off, unlike the desert and
+        // forest ones.
+        CreateGroundObjectPool();
+        Settings.instance.ShadowOff();
+    }
+}
