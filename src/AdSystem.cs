@@ -657,14 +657,3 @@ public class AdSystem : MonoBehaviour, IInterstitialAdListener, IRewardedVideoAd
     #endregion
 
 }
-/// <summary>
-/// Parameterless callbacks, so callers pass any closure for the continuation.
-/// </summary>
-public delegate void RewardedCallback();
-public delegate void RewardedCloseCallback();
-public delegate void AdUnitReady();
-public delegate void AdRequested();
-public delegate void AdShown();
-public delegate void AdFailed();
-public delegate void AdLoaded();
-public delegate void InterstitialShownInlineCallback();

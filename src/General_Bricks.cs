@@ -6,7 +6,8 @@ public enum BlockTypes
     /// Unity serializes enums as integers, so reordering members changes saved values.
     /// </summary>
     empty,
-    standart
+    standart,
+    all
 }
 
 public enum BoardTypes

@@ -2,11 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-// CallBack returns a string value
-public delegate void WWWCallBack(string WWWReply);
-
-// ErrorCallBack returns the gameObject in case help is needed
-public delegate void WWWErrorCallBack(GameObject obj);
 /// <summary>
 /// Static helpers that run a request on a coroutine hosted by a throwaway GameObject, so callers
 /// need no MonoBehaviour of their own.
