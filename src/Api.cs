@@ -13,7 +13,7 @@ public class Api : MonoBehaviour
     /// <summary>
     /// {0} takes the endpoint path, e.g. "user/hit" becomes .../api/user/hit.
     /// </summary>
-    private string url = "https://api.game-server.example/api/{0}";
+    [SerializeField] private string url = "https://api.game-server.example/api/{0}";
     public UserHitRetrieved userHitRetrieved;
     public RequestResponse requestResponse;
     void Awake()

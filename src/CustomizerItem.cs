@@ -73,11 +73,22 @@ public class CustomizerItem : MonoBehaviour
 				break;
 
 			case PriceType.Rewarded:
-
+				// Unlocked and kept as a gold purchase is, once the video was watched to the end.
+				AdSystem.instance.ShowRewardedVideo(() =>
+				{
+					SaveManager.SetCustomizerItemPrice((int)customizerType, itemID, 0);
+					SaveManager.SetPlayerClothes((int)customizerType, itemID);
+					UnlockItem();
+				}, null);
 				break;
 
 			case PriceType.Level:
-
+				if (SaveManager.GetLevel(Config.WorldOrderIndex) >= priceCount)
+				{
+					SaveManager.SetCustomizerItemPrice((int)customizerType, itemID, 0);
+					SaveManager.SetPlayerClothes((int)customizerType, itemID);
+					UnlockItem();
+				}
 				break;
 		}
 

@@ -150,6 +150,7 @@ public class PlayerCustomizer : MonoBehaviour
 
     public void ActivateButton(bool isActive)
     {
+        OpenButton.SetActive(isActive);
     }
 
     public void WearLastClothes()
