@@ -31,7 +31,7 @@ public static class Host
         }
         UnityEngine.SceneManagement.SceneManager.LoadScene(0);
         Engine.Step(FrameTime);
-        for (int i = 0; i < 60 * 10 && BoardManager.instance == null; i++)
+        for (int i = 0; i < 60 * 10 && (BoardManager.instance == null || BoardManager.instance.levelHolder == null); i++)
             Engine.Step(FrameTime);
     }
 

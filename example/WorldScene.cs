@@ -65,10 +65,10 @@ public static class WorldScene
 
         PlayerManager player = Player(prefabs.transform);
 
-        HomePanel(canvas.transform, testPanel);
+        PlayerCustomizer customizer = Customizer(canvas.transform, player);
+        HomePanel(canvas.transform, testPanel, customizer);
         ButtonsPanel(canvas.transform);
         PathProgress(canvas.transform, prefabs.transform);
-        Customizer(canvas.transform, player);
 
         GoldManager gold = Ui("Gold", canvas.transform).AddComponent<GoldManager>();
         gold.goldText = Label("GoldText", gold.transform);
@@ -211,7 +211,7 @@ public static class WorldScene
         return player;
     }
 
-    static void HomePanel(Transform canvas, GameObject testPanel)
+    static void HomePanel(Transform canvas, GameObject testPanel, PlayerCustomizer customizer)
     {
         GameObject root = Ui("HomePanel", canvas, typeof(CanvasGroup));
         HomePanel home = root.AddComponent<HomePanel>();
@@ -227,6 +227,7 @@ public static class WorldScene
         Ui("Off", sound.transform, typeof(Image));
         Ui("On", sound.transform, typeof(Image));
         Button("NoAds", home.subButtons.transform, home, "NoAdsClick");
+        Button("Customizer", home.subButtons.transform, customizer, "OpenPanel");
 
         home.homeSceneButtons = Ui("HomeSceneButtons", home.buttons.transform);
         GameObject play = Button("Play", home.homeSceneButtons.transform, home, "LoadLastLevel");
@@ -309,7 +310,7 @@ public static class WorldScene
         progress.maskLines = new GameObject[0];
     }
 
-    static void Customizer(Transform canvas, PlayerManager player)
+    static PlayerCustomizer Customizer(Transform canvas, PlayerManager player)
     {
         GameObject root = Ui("PlayerCustomizer", canvas);
         PlayerCustomizer customizer = root.AddComponent<PlayerCustomizer>();
@@ -343,6 +344,7 @@ public static class WorldScene
                 for (int id = 0; id < 3; id++)
                     Item(content.transform, (Customizer.Type)slot, id, player);
         }
+        return customizer;
     }
 
     static readonly CustomizerItem.PriceType[] priceTypes = { CustomizerItem.PriceType.Free, CustomizerItem.PriceType.Gold, CustomizerItem.PriceType.Rewarded, CustomizerItem.PriceType.Level };

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -13,15 +15,26 @@ using Xunit;
 /// </summary>
 public abstract class GameTest
 {
-    protected GameTest(bool start = true)
+    /// <summary>The game's static fields as a launch leaves them, taken once before any test runs.</summary>
+    static readonly List<(FieldInfo field, object value)> launchValues = LaunchValues();
+
+    static List<(FieldInfo, object)> LaunchValues()
     {
+        List<(FieldInfo, object)> values = new List<(FieldInfo, object)>();
         foreach (Type type in typeof(Config).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
         {
+            RuntimeHelpers.RunClassConstructor(type.TypeHandle);
             foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
                 if (!field.IsLiteral && !field.IsInitOnly)
-                    field.SetValue(null, null);
-            type.TypeInitializer?.Invoke(null, null);
+                    values.Add((field, field.GetValue(null) is Array array ? array.Clone() : field.GetValue(null)));
         }
+        return values;
+    }
+
+    protected GameTest(bool start = true)
+    {
+        foreach (var (field, value) in launchValues)
+            field.SetValue(null, value is Array array ? array.Clone() : value);
         Firebase.Analytics.FirebaseAnalytics.Reset();
         Firebase.RemoteConfig.FirebaseRemoteConfig.Reset();
         AppodealAds.Unity.Api.Appodeal.Reset();
@@ -69,9 +82,10 @@ public abstract class GameTest
         return DragTo(group.gameObject, target);
     }
 
-    protected static string DragTo(GameObject group, Vector3 target)
+    /// <summary>A finger drag from the object to the spot where the group's centre should land.</summary>
+    protected static string DragTo(GameObject grab, Vector3 target)
     {
-        Vector3 from = Camera.main.WorldToScreenPoint(group.transform.position);
+        Vector3 from = Camera.main.WorldToScreenPoint(grab.transform.position);
         Vector3 to = Camera.main.WorldToScreenPoint(target) - new Vector3(0, Config.handleDistance, 0);
         return Run(FormattableString.Invariant($"drag {from.x} {from.y} {to.x} {to.y}"));
     }

@@ -1,19 +1,181 @@
 using System.Linq;
+using AppodealAds.Unity.Api;
+using Firebase.Analytics;
 using UnityEngine;
 using Xunit;
 
 /// <summary>One short test per job of the plan, through the example's scenes and the user's commands.</summary>
 public class JobsTests : GameTest
 {
+    const string Buttons = "Canvas/HomePanel/BackgroundPanel/Buttons/";
+    const string Panel = "Canvas/ButtonsPanel/";
+
+    [Fact]
+    public void StartAppliesRemoteConfigAndShowsTheHomeBoard()
+    {
+        Assert.IsType<WaterWorldManager>(WorldManager.instance);
+        Assert.Equal(new[] { 1, 2, 3, 4, 5 }, Config.worldsOrder);
+        Assert.Equal(0, LevelManager.instance.levelID);
+        Assert.Equal(1, BoardManager.instance.boardSize.x);
+        Assert.Same(BoardManager.instance.levelHolder.transform, PlayerManager.instance.transform.parent);
+        Wait(3);
+        Assert.Contains("active=True text=\"LEVEL 1\"", Run("show " + Play));
+        Assert.Contains("active=True", Run("show " + Buttons + "SubButtons/SoundButton/On"));
+        Assert.Contains("active=False", Run("show " + Buttons + "SubButtons/SoundButton/Off"));
+        Assert.Equal(1f, Find(Buttons + "WorldChangeButtons").GetComponent<CanvasGroup>().alpha);
+    }
+
     [Fact]
     public void PlayAndSolveTheFirstLevel()
     {
         PlayLevel();
         Assert.Contains("LEVEL 1", Run("show Canvas/PathProgress/LevelText"));
+        Assert.Contains("[Ads] show BANNER_BOTTOM", Appodeal.Calls);
         Solve();
+        Assert.Contains("[Analytics] level_passed", FirebaseAnalytics.Logged);
         Wait(20);
         Assert.Equal(2, SaveManager.GetLevel(0));
         Assert.Contains("LEVEL 2", Run("show Canvas/PathProgress/LevelText"));
-        Assert.Contains(Host.Server.Requests, r => r.path.EndsWith("user/level/second"));
+        Assert.Contains(Host.Server.Requests, r => r.path.EndsWith("user/level/second") && r.form["levelID"] == "33");
+        Assert.Contains("[Ads] show INTERSTITIAL", Appodeal.Calls);
+    }
+
+    [Fact]
+    public void DragPlacesAGroupAndDraggingItOffFreesTheCells()
+    {
+        PlayLevel();
+        BlockGroup group = BlockGroupsManager.instance.waitingBlockGroups[0].GetComponent<BlockGroup>();
+        Assert.StartsWith("dragged", DragGroup(0, 0, 0));
+        Assert.True(group.onBoard);
+        Assert.Equal(1, BoardManager.instance.boardFillMatrix[1, 1]);
+        Assert.True(BoardManager.instance.boardBlockMatrix[1, 1].GetComponent<LineDrawer>().isConnected);
+
+        // Dragged off the board, the group frees its cells and goes back to its wait point.
+        Assert.StartsWith("dragged", DragTo(group.blockObjectMatrix[1, 1], group.firstPoint.position + new Vector3(-3, 0, -3)));
+        Wait(1);
+        Assert.False(group.onBoard);
+        Assert.Equal(0, BoardManager.instance.boardFillMatrix[1, 1]);
+        Assert.True(Vector3.Distance(group.firstPoint.position, group.transform.position) < 0.01f);
+    }
+
+    [Fact]
+    public void SolvingTheUnlockLevelOffersTheNewWorld()
+    {
+        SaveManager.SetLevel(0, 20);
+        PlayLevel();
+        Solve();
+        Wait(1);
+        Assert.Contains("UNLOCKED NEW WORLD", Run("show PopupManager/MessagePopup(Clone)/Holder/Message"));
+        Assert.Equal("", Run("tap PopupManager/MessagePopup(Clone)/Holder/OK"));
+        Wait(1);
+        Assert.IsType<ForestWorldManager>(WorldManager.instance);
+        Assert.Equal(1, Config.WorldOrderIndex);
+    }
+
+    [Fact]
+    public void HintShowsTheNextGroupAfterARewardedVideo()
+    {
+        PlayLevel();
+        Assert.Equal("", Run("tap " + Panel + "Group2/Hint"));
+        Assert.Contains("[Ads] show REWARDED_VIDEO", Appodeal.Calls);
+        Assert.Single(HintManager.instance.hintObjectList);
+        Assert.True(HintManager.instance.hintObjectList[0].activeSelf);
+        Assert.Contains(Host.Server.Requests, r => r.path.EndsWith("user/hint/used"));
+    }
+
+    [Fact]
+    public void HintReminderPulsesAfterTheRemindTime()
+    {
+        PlayLevel();
+        Transform hint = Find(Panel + "Group2/Hint").transform;
+        Wait(Config.hintRemintTime + 1);
+        Assert.NotEqual(1f, hint.localScale.x);
+    }
+
+    [Fact]
+    public void RestartRebuildsTheSameLevel()
+    {
+        PlayLevel();
+        DragGroup(0, 0, 0);
+        GameObject oldBoard = BoardManager.instance.levelHolder;
+        Assert.Equal("", Run("tap " + Panel + "Group1/Restart"));
+        Wait(5);
+        Assert.NotSame(oldBoard, BoardManager.instance.levelHolder);
+        Assert.True(oldBoard.GetComponentsInChildren<BoardBlock>().Length <= 1);
+        Assert.Equal(1, LevelManager.instance.levelID);
+        Assert.Equal(0, BoardManager.instance.boardFillMatrix[1, 1]);
+        Assert.False(BlockGroupsManager.instance.waitingBlockGroups[0].GetComponent<BlockGroup>().onBoard);
+    }
+
+    [Fact]
+    public void PauseContinueAndGoHome()
+    {
+        PlayLevel();
+        Assert.Equal("", Run("tap " + Panel + "Group1/Home"));
+        Wait(1);
+        Assert.Contains("active=True", Run("show " + Buttons + "GameSceneButtons/Continue"));
+        Assert.Equal("", Run("tap " + Buttons + "GameSceneButtons/Continue"));
+        Wait(1);
+        Assert.Contains("active=False", Run("show Canvas/HomePanel/BackgroundPanel"));
+        Run("tap " + Panel + "Group1/Home");
+        Wait(1);
+        Assert.Equal("", Run("tap " + Buttons + "GameSceneButtons/Home"));
+        Wait(1);
+        Assert.Equal(0, LevelManager.instance.levelID);
+        Assert.Equal(1, BoardManager.instance.boardSize.x);
+    }
+
+    [Fact]
+    public void ChangingToALockedWorldShowsItsLockedPopup()
+    {
+        Wait(3);
+        Assert.Equal("", Run("tap " + Buttons + "WorldChangeButtons/Next"));
+        Wait(3);
+        Assert.IsType<ForestWorldManager>(WorldManager.instance);
+        Assert.StartsWith("refused", Run("tap " + Play));
+        Assert.Equal("", Run("tap " + Buttons + "LockSceneButtons/Locked"));
+        Assert.Contains("LEVEL 20</color> TO UNLOCK", Run("show Canvas/HomePanel/LockedPopup/Text"));
+        Run("tap " + Buttons + "WorldChangeButtons/Previous");
+        Wait(1);
+        Assert.IsType<WaterWorldManager>(WorldManager.instance);
+    }
+
+    [Fact]
+    public void SoundTurnedOffStaysOffInTheNextScene()
+    {
+        Wait(3);
+        Run("tap " + Buttons + "SubButtons/SoundButton");
+        Assert.False(SaveManager.GetSoundStatus());
+        Run("tap " + Buttons + "WorldChangeButtons/Next");
+        Wait(1);
+        Run("tap " + Buttons + "WorldChangeButtons/Previous");
+        Wait(3);
+        Assert.Contains("active=True", Run("show " + Buttons + "SubButtons/SoundButton/Off"));
+        SoundManager.instance.PlaySound("blockDrag");
+        Assert.DoesNotContain(SoundManager.instance.GetComponents<AudioSource>(), s => s.isPlaying);
+    }
+
+    [Fact]
+    public void NoAdsIsBoughtOnlyWhenTheStorePays()
+    {
+        Wait(3);
+        Run("tap " + Buttons + "SubButtons/NoAds");
+        Assert.False(AdSystem.instance.isNoAds());
+        Store.StoreService.AnswerPaidForTests(true);
+        Run("tap " + Buttons + "SubButtons/NoAds");
+        Wait(1);
+        Assert.True(AdSystem.instance.isNoAds());
+        Assert.Equal(1, PlayerPrefs.GetInt("Game.noAds"));
+        Assert.Contains(Host.Server.Requests, r => r.path.EndsWith("user/inapp/purchase") && r.form["productID"] == "no_ads");
+    }
+
+    [Fact]
+    public void ServerGetsTheUserHitAndItsAnswerIsKept()
+    {
+        Wait(1);
+        var hit = Host.Server.Requests.Last(r => r.path.EndsWith("user/hit"));
+        Assert.Equal("", hit.form["userID"]);
+        Assert.False(string.IsNullOrEmpty(PlayerPrefs.GetString("Game.userID")));
+        Assert.False(string.IsNullOrEmpty(PlayerPrefs.GetString("Game.hash")));
     }
 }
