@@ -178,4 +178,98 @@ public class JobsTests : GameTest
         Assert.False(string.IsNullOrEmpty(PlayerPrefs.GetString("Game.userID")));
         Assert.False(string.IsNullOrEmpty(PlayerPrefs.GetString("Game.hash")));
     }
+
+    const string Customizer = "Canvas/PlayerCustomizer/CustomizerPanel/";
+
+    [Fact]
+    public void CustomizerWearsBuysAndTurnsTheCharacter()
+    {
+        Wait(3);
+        Assert.Equal("", Run("tap " + Buttons + "SubButtons/Customizer"));
+        Wait(1);
+        Assert.Contains("active=True", Run("show " + Customizer + "TutorialHand"));
+        Assert.Equal("", Run("tap " + Customizer + "Panel0/Scroll/Content/Item0_1"));
+        GameObject[] hats = PlayerManager.instance.customizer.clothesTypes[0].clothes;
+        Assert.True(hats[1].activeSelf);
+        Assert.False(hats[2].activeSelf);
+
+        // A gold item: refused without the gold, bought and kept with it.
+        string buyGold = "tap " + Customizer + "Panel0/Scroll/Content/Item0_2/Buy";
+        Run(buyGold);
+        Assert.Equal(3, SaveManager.GetCustomizerItemPrice(0, 2));
+        GoldManager.instance.IncreaseGoldCount(5);
+        Run(buyGold);
+        Assert.Equal(2, SaveManager.GetGoldCount());
+        Assert.Equal(0, SaveManager.GetCustomizerItemPrice(0, 2));
+        Assert.Equal(2, SaveManager.GetPlayerClothes(0));
+
+        // A rewarded item unlocks after the video; a level item once the saved level reaches its price.
+        Run("tap " + Customizer + "Tab1");
+        Run("tap " + Customizer + "Panel1/Scroll/Content/Item1_2/Buy");
+        Assert.Contains("[Ads] show REWARDED_VIDEO", Appodeal.Calls);
+        Assert.Equal(0, SaveManager.GetCustomizerItemPrice(1, 2));
+        Run("tap " + Customizer + "Tab2");
+        string buyLevel = "tap " + Customizer + "Panel2/Scroll/Content/Item2_2/Buy";
+        Run(buyLevel);
+        Assert.Equal(2, SaveManager.GetCustomizerItemPrice(2, 2));
+        SaveManager.SetLevel(0, 2);
+        Run(buyLevel);
+        Assert.Equal(0, SaveManager.GetCustomizerItemPrice(2, 2));
+
+        float turn = PlayerManager.instance.transform.localRotation.eulerAngles.y;
+        Run("drag " + Customizer + "TurnArea 90 0");
+        Assert.Equal(Mathf.Repeat(turn - 90, 360), PlayerManager.instance.transform.localRotation.eulerAngles.y, 1);
+        Run("tap " + Customizer + "Close");
+        Assert.Contains("active=False", Run("show " + Customizer.TrimEnd('/')));
+        Assert.Contains("active=True", Run("show Canvas/PlayerCustomizer/OpenButton"));
+    }
+
+    [Fact]
+    public void TesterToolsGoToALevelAndSwitchEffects()
+    {
+        Wait(3);
+        for (int i = 0; i < 10; i++)
+            Run("tap Canvas/HomePanel/Logo/TestActivation");
+        Wait(3);
+        Assert.Equal(5, Config.WorldOrderIndex);
+        Assert.Equal(6, Config.WorldID);
+        for (int i = 0; i < 10; i++)
+            Run("tap Canvas/HomePanel/BackgroundPanel/TestPanelActivation");
+        Assert.Equal("", Run("tap " + Panel + "TestButtons/TestOnOff"));
+        Assert.Contains("active=True", Run("show Canvas/TestPanel"));
+        Run("tap Canvas/TestPanel/FpsCounterOnOff");
+        Wait(0.1f);
+        Assert.Contains(GUI.FrameLabels, l => l.text.EndsWith("fps)"));
+        foreach (string toggle in new[] { "PostProccesingOnOff", "BloomOnOff", "VsycOnOff", "ShadowOnOff", "RainOnOff", "FPS30" })
+            Run("tap Canvas/TestPanel/" + toggle);
+        var effects = Camera.main.GetComponent<UnityEngine.PostProcessing.PostProcessingBehaviour>();
+        Assert.True(effects.enabled);
+        Assert.False(effects.profile.bloom.enabled);
+        Assert.Equal(0, QualitySettings.vSyncCount);
+        Assert.Equal(30, Application.targetFrameRate);
+        Run("tap " + Panel + "TestButtons/SpeedUp");
+        Assert.Equal(2, Time.timeScale);
+
+        Run("type Canvas/TestPanel/LevelID 17");
+        Assert.Equal("", Run("tap Canvas/TestPanel/GotoLevel"));
+        Assert.Contains("active=False", Run("show Canvas/TestPanel"));
+        Wait(12);
+        Assert.Equal(3, LevelManager.instance.levelID);
+    }
+
+    [Fact]
+    public void BannerFollowsTheButtonsPanelAndAdCallbacksRun()
+    {
+        PlayLevel();
+        Assert.Contains("[Ads] show BANNER_BOTTOM", Appodeal.Calls);
+        Run("tap " + Panel + "Group1/Home");
+        Assert.Equal("[Ads] hide BANNER", Appodeal.Calls.Last());
+        bool rewarded = false, interstitialDone = false;
+        AdSystem.instance.ShowRewardedVideo(() => rewarded = true, null);
+        AdSystem.instance.showInterstitial(() => interstitialDone = true);
+        Wait(1);
+        Assert.True(rewarded);
+        Assert.True(interstitialDone);
+        Assert.Contains(Host.Server.Requests, r => r.path.EndsWith("user/ad/action") && r.form["action"] == "completed");
+    }
 }

@@ -210,8 +210,8 @@ public class RulesTests : GameTest
 
         int rewards = 0, closes = 0;
         AdSystem.instance.startBanner();
-        AdSystem.instance.ShowRewardedVideo(() => rewards++, () => closes++);
         AdSystem.instance.showInterstitial(() => rewards++);
+        AdSystem.instance.ShowRewardedVideo(() => rewards++, () => closes++);
         Assert.Equal(2, rewards);
         Assert.Equal(0, closes);
         Assert.Equal(paid ? 0 : 1, Count("[Ads] show BANNER_BOTTOM"));
