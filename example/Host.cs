@@ -31,6 +31,12 @@ public static class Host
         }
         UnityEngine.SceneManagement.SceneManager.LoadScene(0);
         Engine.Step(FrameTime);
+        Engine.Step(FrameTime);
+        // Firebase sets the remote defaults on a background thread in real time; the virtual clock
+        // waits for it, as the 6 seconds the loading scene allows would on a device.
+        System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+        while (!FirebaseManager.instance.isRemoteConfigFetched && clock.ElapsedMilliseconds < 6000)
+            System.Threading.Thread.Sleep(1);
         for (int i = 0; i < 60 * 10 && (BoardManager.instance == null || BoardManager.instance.levelHolder == null); i++)
             Engine.Step(FrameTime);
     }

@@ -137,6 +137,7 @@ public class RulesTests : GameTest
         CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         try
         {
+            Assert.Equal(",", CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator);
             Config.SetRemoteConfigValues();
         }
         finally
@@ -248,8 +249,7 @@ public class RulesTests : GameTest
         Host.Start();
         Wait(3);
         GoldManager.instance.IncreaseGoldCount(gold);
-        // Nothing in the game shows OpenButton at start, so its handler is called as the button would.
-        PlayerCustomizer.instance.OpenPanel();
+        Assert.Equal("", Run("tap Canvas/HomePanel/BackgroundPanel/Buttons/SubButtons/Customizer"));
         Assert.Equal("", Run("tap " + Items + "Item0_2/Buy"));
 
         CustomizerItem item = Find(Items + "Item0_2").GetComponent<CustomizerItem>();
