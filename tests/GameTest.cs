@@ -60,6 +60,21 @@ public abstract class GameTest
         return Host.Find(path);
     }
 
+    /// <summary>
+    /// Runs frames until the game server has a request to the path that fits, giving the real HTTP
+    /// round trip real time (up to 5 s), since the virtual clock runs far ahead of it.
+    /// </summary>
+    protected static void ServerGot(string path, Func<System.Collections.Generic.Dictionary<string, string>, bool> fits = null)
+    {
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        while (!Host.Server.Requests.Any(r => r.path.EndsWith(path) && (fits == null || fits(r.form))) && clock.ElapsedMilliseconds < 5000)
+        {
+            System.Threading.Thread.Sleep(2);
+            Engine.Step();
+        }
+        Assert.Contains(Host.Server.Requests, r => r.path.EndsWith(path) && (fits == null || fits(r.form)));
+    }
+
     public const string Play = "Canvas/HomePanel/BackgroundPanel/Buttons/HomeSceneButtons/Play";
 
     /// <summary>From the home screen: PLAY, then wait until the level's board is framed.</summary>

@@ -36,7 +36,7 @@ public class JobsTests : GameTest
         Wait(20);
         Assert.Equal(2, SaveManager.GetLevel(0));
         Assert.Contains("LEVEL 2", Run("show Canvas/PathProgress/LevelText"));
-        Assert.Contains(Host.Server.Requests, r => r.path.EndsWith("user/level/second") && r.form["levelID"] == "33");
+        ServerGot("user/level/second", form => form["levelID"] == "33");
         Assert.Contains("[Ads] show INTERSTITIAL", Appodeal.Calls);
     }
 
@@ -80,7 +80,7 @@ public class JobsTests : GameTest
         Assert.Contains("[Ads] show REWARDED_VIDEO", Appodeal.Calls);
         Assert.Single(HintManager.instance.hintObjectList);
         Assert.True(HintManager.instance.hintObjectList[0].activeSelf);
-        Assert.Contains(Host.Server.Requests, r => r.path.EndsWith("user/hint/used"));
+        ServerGot("user/hint/used");
     }
 
     [Fact]
@@ -166,15 +166,16 @@ public class JobsTests : GameTest
         Wait(1);
         Assert.True(AdSystem.instance.isNoAds());
         Assert.Equal(1, PlayerPrefs.GetInt("Game.noAds"));
-        Assert.Contains(Host.Server.Requests, r => r.path.EndsWith("user/inapp/purchase") && r.form["productID"] == "no_ads");
+        ServerGot("user/inapp/purchase", form => form["productID"] == "no_ads");
     }
 
     [Fact]
     public void ServerGetsTheUserHitAndItsAnswerIsKept()
     {
-        Wait(1);
-        var hit = Host.Server.Requests.Last(r => r.path.EndsWith("user/hit"));
-        Assert.Equal("", hit.form["userID"]);
+        ServerGot("user/hit", form => form["userID"] == "");
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        while (PlayerPrefs.GetString("Game.hash") == "" && clock.ElapsedMilliseconds < 5000)
+            Wait(0.1f);
         Assert.False(string.IsNullOrEmpty(PlayerPrefs.GetString("Game.userID")));
         Assert.False(string.IsNullOrEmpty(PlayerPrefs.GetString("Game.hash")));
     }
@@ -270,6 +271,6 @@ public class JobsTests : GameTest
         Wait(1);
         Assert.True(rewarded);
         Assert.True(interstitialDone);
-        Assert.Contains(Host.Server.Requests, r => r.path.EndsWith("user/ad/action") && r.form["action"] == "completed");
+        ServerGot("user/ad/action", form => form["action"] == "completed");
     }
 }
