@@ -50,12 +50,7 @@ namespace DG.Tweening
             return Rotate(t, duration, false, from =>
             {
                 Vector3 d = towards - t.position;
-                float flat = (float)Math.Sqrt(d.x * d.x + d.z * d.z);
-                if (flat < 1e-6f && Math.Abs(d.y) < 1e-6f)
-                {
-                    return from;
-                }
-                return new Vector3((float)(-Math.Atan2(d.y, flat) * 180 / Math.PI), (float)(Math.Atan2(d.x, d.z) * 180 / Math.PI), 0f);
+                return d == Vector3.zero ? from : Quaternion.LookRotation(d).eulerAngles;
             }, RotateMode.Fast);
         }
 
