@@ -17,12 +17,11 @@ public static class Host
     public const float FrameTime = 1f / 60f;
     public static GameServerStandIn Server { get; private set; }
 
-    /// <summary>Fresh engine and game state, then scene 0 loaded and run until a world scene is up.</summary>
+    /// <summary>Scene 0 loaded and run until a world scene is up; saved progress is kept.</summary>
     public static void Start()
     {
         if (Server == null)
             Server = GameServerStandIn.Start();
-        Engine.Reset();
         Engine.RegisterScene(0, () => LoadingScene.Build(Server.BaseUrl));
         for (int world = 1; world <= 6; world++)
         {

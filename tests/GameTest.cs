@@ -39,10 +39,9 @@ public abstract class GameTest
         Firebase.RemoteConfig.FirebaseRemoteConfig.Reset();
         AppodealAds.Unity.Api.Appodeal.Reset();
         Store.StoreService.Reset();
+        Engine.Reset();
         if (start)
             Host.Start();
-        else
-            Engine.Reset();
     }
 
     protected static string Run(string command)

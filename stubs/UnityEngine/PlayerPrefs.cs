@@ -64,7 +64,8 @@ namespace UnityEngine
         internal static void Reset()
         {
             data = new Dictionary<string, string>();
-            File.Delete(FilePath);
+            if (File.Exists(FilePath))
+                File.Delete(FilePath);
         }
     }
 }
