@@ -155,7 +155,7 @@ public static class Host
         GameObject target = null;
         foreach (RaycastHit hit in Physics.RaycastAll(ray, 1000f).OrderBy(h => h.distance))
         {
-            target = Handler(hit.transform);
+            target = UIInput.Receiver(hit.collider.gameObject);
             if (target != null)
                 break;
         }
@@ -172,14 +172,6 @@ public static class Host
         Vector2 from = ScreenPoint(target);
         Follow(target, from, from + delta);
         return "";
-    }
-
-    static GameObject Handler(Transform t)
-    {
-        for (; t != null; t = t.parent)
-            if (t.GetComponents<MonoBehaviour>().Any(c => c is IDragHandler) || t.GetComponent<EventTrigger>() != null)
-                return t.gameObject;
-        return null;
     }
 
     /// <summary>The finger moves frame by frame: the touch follows it and the frame runs.</summary>

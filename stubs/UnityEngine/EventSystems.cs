@@ -93,16 +93,6 @@ namespace UnityEngine.EventSystems
     /// </summary>
     public static class UIInput
     {
-        /// <summary>The object whose collider the main camera's ray through this screen point hits first.</summary>
-        public static GameObject ObjectAt(Vector2 screenPosition)
-        {
-            Camera cam = Camera.main;
-            if (cam == null)
-                return null;
-            RaycastHit[] hits = Physics.RaycastAll(cam.ScreenPointToRay(screenPosition));
-            return hits.Length > 0 ? hits[0].collider.gameObject : null;
-        }
-
         /// <summary>
         /// Clicks the Button on target (or its nearest parent with one): only when it is active in the
         /// hierarchy, enabled and interactable. True when onClick ran.
@@ -124,10 +114,7 @@ namespace UnityEngine.EventSystems
         /// </summary>
         public static PointerEventData BeginDrag(GameObject target, Vector2 position, int pointerId = 0)
         {
-            GameObject receiver = null;
-            for (Transform t = target != null ? target.transform : null; t != null && receiver == null; t = t.parent)
-                if (Handlers<IDragHandler>(t.gameObject).Count > 0 || Trigger(t.gameObject) != null)
-                    receiver = t.gameObject;
+            GameObject receiver = Receiver(target);
             if (receiver == null)
                 return null;
             PointerEventData data = new PointerEventData(null)
@@ -136,6 +123,15 @@ namespace UnityEngine.EventSystems
             };
             Send<IBeginDragHandler>(data, EventTriggerType.BeginDrag, h => h.OnBeginDrag(data));
             return data;
+        }
+
+        /// <summary>The nearest object from target up its parents that takes drags, or null.</summary>
+        public static GameObject Receiver(GameObject target)
+        {
+            for (Transform t = target != null ? target.transform : null; t != null; t = t.parent)
+                if (Handlers<IDragHandler>(t.gameObject).Count > 0 || Trigger(t.gameObject) != null)
+                    return t.gameObject;
+            return null;
         }
 
         public static void DragTo(PointerEventData data, Vector2 position)
