@@ -36,7 +36,8 @@ public class LevelManager : MonoBehaviour
     }
 
     /// <summary>
-    /// w1..w6 become worlds 0..5; a world the data leaves out uses w1's levels.
+    /// w1..w6 become worlds 0..5; a world the data leaves out, or gives no level past its home
+    /// board, uses w1's levels.
     /// </summary>
     void CreateLevels()
     {
@@ -46,7 +47,7 @@ public class LevelManager : MonoBehaviour
         WorldsLevels = new List<List<Level>>();
         foreach (RemoteLevel[] remoteLevels in remoteWorlds)
         {
-            RemoteLevel[] source = remoteLevels != null && remoteLevels.Length > 0 ? remoteLevels : collection.w1;
+            RemoteLevel[] source = remoteLevels != null && remoteLevels.Length > 1 ? remoteLevels : collection.w1;
             List<Level> levels = new List<Level>();
             for (int i = 0; i < source.Length; i++)
             {

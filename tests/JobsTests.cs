@@ -70,6 +70,8 @@ public class JobsTests : GameTest
         Wait(1);
         Assert.IsType<ForestWorldManager>(WorldManager.instance);
         Assert.Equal(1, Config.WorldOrderIndex);
+        PlayLevel();
+        Assert.Contains("LEVEL 1", Run("show Canvas/PathProgress/LevelText"));
     }
 
     [Fact]
