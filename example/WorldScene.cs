@@ -358,9 +358,9 @@ public static class WorldScene
         item.itemID = id;
         item.customizerType = slot;
         item.isNullItem = id == 0;
-        // Item 1 is free and worn by default; item 2 costs gold, a rewarded video or a level by slot.
+        // Item 1 is free and worn by default; item 2 costs gold, one rewarded video or a level by slot.
         item.priceType = id < 2 ? CustomizerItem.PriceType.Free : priceTypes[1 + (int)slot % 3];
-        item.priceCount = item.priceType == CustomizerItem.PriceType.Gold ? 3 : item.priceType == CustomizerItem.PriceType.Level ? 2 : 0;
+        item.priceCount = item.priceType == CustomizerItem.PriceType.Gold ? 3 : item.priceType == CustomizerItem.PriceType.Level ? 2 : item.priceType == CustomizerItem.PriceType.Rewarded ? 1 : 0;
         item.BuyButton = Button("Buy", go.transform, item, "BuyItem");
         item.priceTypeImage = Ui("PriceType", item.BuyButton.transform).AddComponent<Image>();
         item.priceText = Label("Price", item.BuyButton.transform);

@@ -219,6 +219,17 @@ public class JobsTests : GameTest
         Run(buyLevel);
         Assert.Equal(0, SaveManager.GetCustomizerItemPrice(2, 2));
 
+        // A rewarded item never bought is still for sale when the world scene is loaded again.
+        Run("tap " + Customizer + "Close");
+        Run("tap " + Buttons + "WorldChangeButtons/Next");
+        Wait(1);
+        Run("tap " + Buttons + "WorldChangeButtons/Previous");
+        Wait(3);
+        Run("tap " + Buttons + "SubButtons/Customizer");
+        Wait(1);
+        Run("tap " + Customizer + "Tab1");
+        Assert.Contains("active=True", Run("show " + Customizer + "Panel1/Scroll/Content/Item4_2/Buy"));
+
         float turn = PlayerManager.instance.transform.localRotation.eulerAngles.y;
         Run("drag " + Customizer + "TurnArea 90 0");
         Assert.Equal(Mathf.Repeat(turn - 90, 360), PlayerManager.instance.transform.localRotation.eulerAngles.y, 1);

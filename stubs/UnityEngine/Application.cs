@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Application and QualitySettings: the device's settings, logged where Unity acts.
+// Stand-in for UnityEngine.Application and QualitySettings: the frame rate, language, data folder and
+// quality settings the game reads and sets; OpenURL only logs the address.
 using System;
 using System.IO;
 
