@@ -33,7 +33,7 @@ public static class WorldScene
         settings.testPanel = testPanel;
         settings.rain = Go("Rain", settings.transform);
 
-        Type worldType = worldID == 1 ? typeof(WaterWorldManager) : worldID == 2 ? typeof(ForestWorldManager) : worldID == 3 ? typeof(DesertWorldManager) : typeof(WorldManager);
+        Type worldType = worldID == 1 ? typeof(WaterWorldManager) : worldID == 2 ? typeof(ForestWorldManager) : typeof(DesertWorldManager);
         WorldManager world = (WorldManager)Go("WorldManager", null).AddComponent(worldType);
         GameObject ground = Part("Ground", prefabs.transform, Vector3.zero);
         ground.transform.localScale = new Vector3(100, 1, 100);

@@ -247,6 +247,10 @@ public class JobsTests : GameTest
         Wait(3);
         Assert.Equal(5, Config.WorldOrderIndex);
         Assert.Equal(6, Config.WorldID);
+        PlayLevel();
+        Assert.Contains("LEVEL 1", Run("show Canvas/PathProgress/LevelText"));
+        Run("tap " + Panel + "Group1/Home");
+        Wait(1);
         for (int i = 0; i < 10; i++)
             Run("tap Canvas/HomePanel/BackgroundPanel/TestPanelActivation");
         Assert.Equal("", Run("tap " + Panel + "TestButtons/TestOnOff"));
