@@ -36,8 +36,9 @@ public class LevelManager : MonoBehaviour
     }
 
     /// <summary>
-    /// w1..w6 become worlds 0..5; a world the data leaves out, or gives no level past its home
-    /// board, uses w1's levels.
+    /// w1..w6 become worlds 0..5; each world keeps its own home board (level 0), and a world
+    /// whose data holds no level past it plays w1's levels from 1 on. A world the data leaves
+    /// out uses all of w1.
     /// </summary>
     void CreateLevels()
     {
@@ -47,11 +48,12 @@ public class LevelManager : MonoBehaviour
         WorldsLevels = new List<List<Level>>();
         foreach (RemoteLevel[] remoteLevels in remoteWorlds)
         {
-            RemoteLevel[] source = remoteLevels != null && remoteLevels.Length > 1 ? remoteLevels : collection.w1;
+            RemoteLevel[] own = remoteLevels != null && remoteLevels.Length > 0 ? remoteLevels : collection.w1;
+            RemoteLevel[] source = own.Length > 1 ? own : collection.w1;
             List<Level> levels = new List<Level>();
             for (int i = 0; i < source.Length; i++)
             {
-                Level level = source[i].ConvertLevel();
+                Level level = (i == 0 ? own : source)[i].ConvertLevel();
                 level.levelID = i;
                 levels.Add(level);
             }

@@ -70,6 +70,7 @@ public class JobsTests : GameTest
         Wait(1);
         Assert.IsType<ForestWorldManager>(WorldManager.instance);
         Assert.Equal(1, Config.WorldOrderIndex);
+        Assert.Equal(new Vector2Int(7, 7), BoardManager.instance.boardSize);
         PlayLevel();
         Assert.Contains("LEVEL 1", Run("show Canvas/PathProgress/LevelText"));
     }
