@@ -183,6 +183,12 @@ public class AdSystem : MonoBehaviour, IInterstitialAdListener, IRewardedVideoAd
         {
             return;
         }
+        // An ad the SDK already holds fires no load event, so it is shown now.
+        if (Appodeal.isLoaded(Appodeal.INTERSTITIAL))
+        {
+            showInterstitial();
+            return;
+        }
         // _onInterstitialLoaded clears this flag and then shows the ad once.
         showWhenInterstitialLoaded = true;
         requestInterstitial();

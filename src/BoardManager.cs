@@ -83,7 +83,7 @@ public class BoardManager : MonoBehaviour
 
     public void InitGame(int _levelID,bool isRestart = false)
     {
-        CreateBoard(LevelManager.instance.GetLevelBoardType(_levelID),isRestart, true);
+        CreateBoard(LevelManager.instance.GetLevelBoardType(_levelID),isRestart, _levelID == 0);
         BlockGroupsManager.instance.CreateBlockGroupObjects(_levelID);
         WorldManager.instance.CreateGround(levelHolder.transform.position);
         HintManager.instance.ResetHints();

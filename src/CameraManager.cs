@@ -148,10 +148,11 @@ public class CameraManager : MonoBehaviour
 
     /// <summary>
     /// Killing the transform and camera tweens first stops an earlier framing from fighting the new
-    /// one.
+    /// one. A move to a new level is completed instead, so its callback still clears
+    /// isCameraSendToNewLevel and swaps the boards.
     /// </summary>
     public void SetCameraDistance(CameraDistance cameraDistance = CameraDistance.far, float duration = 0.5f){
-        transform.DOKill();
+        transform.DOKill(isCameraSendToNewLevel);
         cam.DOKill();
         print(cameraDistance);
         switch (cameraDistance)

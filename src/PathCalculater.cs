@@ -14,11 +14,16 @@ public class PathCalculater
 
     /// <summary>
     /// Tries every visiting order of the necessary points and keeps the path with the fewest cells;
-    /// with n points that is n! searches (4 points gives 24). An empty list still yields one order
-    /// (direct start to end); unreachable orders give empty paths.
+    /// with n points that is n! searches (4 points gives 24). An empty list gives the direct path
+    /// from start to end; unreachable orders give empty paths, which are kept only when no order
+    /// is reachable.
     /// </summary>
     public static List<Vector2Int> ShortestPath(Vector2Int _startPoint, Vector2Int _endPoint, int[,] boardFillMatrix, List<Vector2Int> _necessaryPoints)
     {
+        if (_necessaryPoints.Count == 0)
+        {
+            return AvailablePath(_startPoint, _endPoint, boardFillMatrix);
+        }
         List<List<Vector2Int>> allPaths = new List<List<Vector2Int>>();
         foreach (List<Vector2Int> sortedPoints in Permutate(_necessaryPoints, _necessaryPoints.Count))
         {
@@ -34,9 +39,8 @@ public class PathCalculater
         shortestPath = allPaths[0];
         foreach (List<Vector2Int> path in allPaths)
         {
-            // An empty path from an unreachable order has Count 0, so it wins over every valid
-            // path.
-            if (path.Count < shortestPath.Count)
+            // An empty path from an unreachable order never replaces a valid one.
+            if (shortestPath.Count == 0 || (path.Count > 0 && path.Count < shortestPath.Count))
             {
                 shortestPath = path;
             }
@@ -46,8 +50,8 @@ public class PathCalculater
     }
 
     /// <summary>
-    /// Consumes the queue. Each leg's cells are appended in order, and an unreachable leg discards
-    /// everything gathered so far.
+    /// Consumes the queue. Each leg's cells are appended in order, and an unreachable leg, the
+    /// last one to the end too, discards everything gathered so far.
     /// </summary>
     public static List<Vector2Int> findOnePath(Vector2Int _startPoint, Vector2Int _endPoint, int[,] boardFillMatrix, Queue<Vector2Int> _sortedNecessaryPoints, List<Vector2Int> onePath = null)
     {
@@ -75,9 +79,12 @@ public class PathCalculater
             }
             else
             {
-                // The last leg to the end is appended even when it is empty, so a missing end
-                // segment is not reported.
-                onePath.AddRange(AvailablePath(nextPoint, _endPoint, boardFillMatrix));
+                List<Vector2Int> pathToEnd = AvailablePath(nextPoint, _endPoint, boardFillMatrix);
+                if (pathToEnd.Count == 0)
+                {
+                    return new List<Vector2Int>();
+                }
+                onePath.AddRange(pathToEnd);
             }
         }
 

@@ -11,6 +11,10 @@ public class PeriodicShake : MonoBehaviour
 
     public bool test = false;
 
+    // Kept while a shake runs, so a shake started over it returns the camera to the same place.
+    Vector3 originalCamPos;
+    bool isShaking;
+
     /// <summary>
     /// Stops any running shake first so two never fight over the camera.
     /// </summary>
@@ -40,7 +44,11 @@ public class PeriodicShake : MonoBehaviour
         float randomStartY = Random.Range(-1000.0f, 1000.0f);
 
         // Restored when the shake ends.
-        Vector3 originalCamPos = Camera.main.transform.position;
+        if (!isShaking)
+        {
+            originalCamPos = Camera.main.transform.position;
+        }
+        isShaking = true;
 
         while (elapsed < duration)
         {
@@ -59,14 +67,13 @@ public class PeriodicShake : MonoBehaviour
             alpha *= magnitude * damper;
             beta *= magnitude * damper;
 
-            // X and Y are overwritten by the offset, so the camera shakes around the world origin,
-            // not around its own position.
-            Camera.main.transform.position = new Vector3(alpha, beta, originalCamPos.z);
+            Camera.main.transform.position = new Vector3(originalCamPos.x + alpha, originalCamPos.y + beta, originalCamPos.z);
 
             yield return null;
         }
 
         Camera.main.transform.position = originalCamPos;
+        isShaking = false;
 
     } 
 

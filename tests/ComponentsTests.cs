@@ -51,7 +51,8 @@ public class ComponentsTests : GameTest
         GameObject camera = new GameObject("Camera");
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
-        camera.transform.position = new Vector3(0, 0, -10);
+        Vector3 rest = new Vector3(3, 2, -10);
+        camera.transform.position = rest;
 
         GameObject actor = new GameObject("Actor");
         Animator animator = actor.AddComponent<Animator>();
@@ -72,9 +73,13 @@ public class ComponentsTests : GameTest
 
         shake.test = true;
         Engine.Step();
-        Assert.NotEqual(new Vector3(0, 0, -10), camera.transform.position);
+        Assert.NotEqual(rest, camera.transform.position);
+        Assert.True(Vector3.Distance(rest, camera.transform.position) <= 2 * shake.magnitude);
+        // A shake started over a running one still returns the camera to where it rested.
+        shake.PlayShake();
+        Engine.Step();
         Host.Wait(1);
-        Assert.Equal(new Vector3(0, 0, -10), camera.transform.position);
+        Assert.Equal(rest, camera.transform.position);
         panel.PanelToggle();
         Assert.False(panel.gameObject.activeSelf);
 

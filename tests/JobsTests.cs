@@ -28,12 +28,21 @@ public class JobsTests : GameTest
     [Fact]
     public void PlayAndSolveTheFirstLevel()
     {
-        PlayLevel();
+        Wait(3);
+        Assert.Equal("", Run("tap " + Play));
+        // The home panel fades out with its buttons; building the level board leaves them alone.
+        Wait(1.2f);
+        Assert.Contains("active=True", Run("show Canvas/HomePanel/BackgroundPanel/Buttons"));
+        Wait(19);
         Assert.Contains("LEVEL 1", Run("show Canvas/PathProgress/LevelText"));
         Assert.Contains("[Ads] show BANNER_BOTTOM", Appodeal.Calls);
         Solve();
         Assert.Contains("[Analytics] level_passed", FirebaseAnalytics.Logged);
-        Wait(20);
+        // A camera distance set while the camera moves to the next board still lets it arrive.
+        for (int i = 0; i < 300 && !CameraManager.instance.isCameraSendToNewLevel; i++)
+            Wait(0.1f);
+        CameraManager.instance.SetCameraDistance(CameraManager.CameraDistance.middle);
+        Wait(5);
         Assert.Equal(2, SaveManager.GetLevel(0));
         Assert.Contains("LEVEL 2", Run("show Canvas/PathProgress/LevelText"));
         ServerGot("user/level/second", form => form["levelID"] == "33");

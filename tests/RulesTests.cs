@@ -42,9 +42,11 @@ public class RulesTests : GameTest
     [InlineData("11111", "0x0", "0x4", "0x3|0x1", 4)]
     [InlineData("111|111|111", "0x0", "2x2", "2x0|0x1", 6)]
     [InlineData("11011", "0x0", "0x4", "0x2", 0)]
+    [InlineData("11101", "0x0", "0x4", "0x2", 0)]
+    [InlineData("11111", "0x0", "0x4", "", 4)]
     public void ShortestPathTakesTheBestOrderThroughTheNecessaryPoints(string rows, string start, string end, string necessaries, int length)
     {
-        List<Vector2Int> points = necessaries.Split('|').Select(Cell).ToList();
+        List<Vector2Int> points = necessaries.Split('|', System.StringSplitOptions.RemoveEmptyEntries).Select(Cell).ToList();
         List<Vector2Int> path = PathCalculater.ShortestPath(Cell(start), Cell(end), Grid(rows), points);
 
         Assert.Equal(length, path.Count);
@@ -196,6 +198,11 @@ public class RulesTests : GameTest
         AdSystem.instance.showInterstitial(() => done++);
         Assert.Equal(3, done);
         Assert.Equal(2, Count("[Ads] show INTERSTITIAL"));
+
+        // An interstitial already loaded is shown at once when asked for with requestAndShow.
+        AdSystem.instance.requestAndShowInterstitial();
+        Assert.Equal(3, Count("[Ads] show INTERSTITIAL"));
+        Assert.False(AdSystem.instance.showWhenInterstitialLoaded);
     }
 
     [Theory]
