@@ -62,6 +62,7 @@ public class Api : MonoBehaviour
                 requestResponse(www.downloadHandler.text);
             }
         }
+        www.Dispose();
     }
 
     public void sendUserDetail(UserHitRetrieved callback)
@@ -73,7 +74,7 @@ public class Api : MonoBehaviour
         form.AddField("hash", PlayerPrefs.GetString("Game.hash"));
         form.AddField("userID", PlayerPrefs.GetString("Game.userID"));
         form.AddField("version",Config.version.ToString());
-        form.AddField("platform", RuntimePlatform.IPhonePlayer.ToString());
+        form.AddField("platform", Application.platform.ToString());
 
 
 
@@ -88,7 +89,11 @@ public class Api : MonoBehaviour
                 PlayerPrefs.SetString("Game.userID", userHit.userID);
                 PlayerPrefs.SetString("Game.hash", userHit.hash);
             }
-            
+            if (userHitRetrieved != null)
+            {
+                userHitRetrieved(userHit);
+            }
+
             Debug.Log(response);
         }));
     }

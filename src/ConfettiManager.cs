@@ -26,8 +26,8 @@ public class ConfettiManager : MonoBehaviour
     public void ActivateConfetti(bool isActive){
         Confetti.SetActive(isActive);
         if(isActive){
-            // Each activation starts its own timer, so an earlier timer can hide a later burst
-            // early.
+            // A new burst replaces the earlier timer, so it is shown for its full five seconds.
+            StopAllCoroutines();
             StartCoroutine(stopConfetti(5));
         }
     }

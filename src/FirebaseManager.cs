@@ -41,9 +41,8 @@ public class FirebaseManager : MonoBehaviour
         // should make no Unity scene or object calls.
         Firebase.FirebaseApp.CheckAndFixDependenciesAsync().ContinueWith(task =>
         {
-            // Reading Result rethrows a failed dependency check, which ends the callback before
-            // any initialization. The error stays in the task.
-            dependencyStatus = task.Result;
+            // A failed dependency check has no Result to read; it is reported below as unavailable.
+            dependencyStatus = task.IsFaulted ? Firebase.DependencyStatus.UnavailableOther : task.Result;
             if (dependencyStatus == Firebase.DependencyStatus.Available)
             {
                 Debug.LogWarning("firebase_FirebaseApp.DefaultInstance");

@@ -19,8 +19,8 @@ public class ForestWorldManager : WorldManager {
             // Then destroy this. This enforces our singleton pattern,
             // meaning there can only ever be one instance of a WorldManager.
             Object.Destroy(this.gameObject);
+            return;
         }
-        // Runs even on a destroyed duplicate, since Destroy takes effect only after this frame.
         CreateGroundObjectPool();
         Settings.instance.ShadowOn();
     } 

@@ -17,8 +17,7 @@ public class URLRequest {
 
     public static void Post(string URL, Dictionary<string, string> Data, WWWCallBack CallBack = null, WWWErrorCallBack ErrorCallBack = null) {
 
-        // The host object lives until the request completes with a callback attached; each call
-        // creates a new one.
+        // The host object lives until the request ends; each call creates a new one.
         GameObject obj = new GameObject("url_" + URL);
         MonoBehaviourEmpty m = obj.AddComponent<MonoBehaviourEmpty>();
 
@@ -80,8 +79,6 @@ public class URLRequest {
 
         if (failed) {
 
-            www.Dispose();
-
             if (CallBack != null) {
                 CallBack("{\"success\":\"0\"}");
             }
@@ -100,16 +97,18 @@ public class URLRequest {
                     CallBack(wwwTest);
                 }
 
-                if (TempObject != null) {
-                    Object.Destroy(TempObject);
-                }
-
             }
 
         } else {
 
             CallBack("{\"success\":\"0\"}");
 
+        }
+
+        www.Dispose();
+
+        if (TempObject != null) {
+            Object.Destroy(TempObject);
         }
     }
 
@@ -153,8 +152,6 @@ public class URLRequest {
         if (failed) {
 
             // WWW Failed
-            www.Dispose();
-
             if (CallBack != null) {
                 CallBack(null);
             }
@@ -168,16 +165,18 @@ public class URLRequest {
                 // its own reference after "1".
                 www.LoadImageIntoTexture(texture);
                 CallBack("1");
-
-                if (TempObject != null) {
-                    Object.Destroy(TempObject);
-                }
             }
 
         } else {
 
             CallBack(null);
 
+        }
+
+        www.Dispose();
+
+        if (TempObject != null) {
+            Object.Destroy(TempObject);
         }
     }
 }

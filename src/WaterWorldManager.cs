@@ -19,9 +19,9 @@ public class WaterWorldManager : WorldManager {
             // Then destroy this. This enforces our singleton pattern,
             // meaning there can only ever be one instance of a WorldManager.
             Object.Destroy(this.gameObject);
+            return;
         }
-        // Runs even on a destroyed duplicate; this level turns shadows off, unlike the desert and
-        // forest ones.
+        // This level turns shadows off, unlike the desert and forest ones.
         CreateGroundObjectPool();
         Settings.instance.ShadowOff();
     }

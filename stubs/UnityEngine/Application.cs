@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.Application and QualitySettings: the frame rate, language, data folder and
-// quality settings the game reads and sets; OpenURL only logs the address.
+// Stand-in for UnityEngine.Application and QualitySettings: the frame rate, language, platform, data
+// folder and quality settings the game reads and sets; OpenURL only logs the address.
 using System;
 using System.IO;
 
@@ -34,6 +34,8 @@ namespace UnityEngine
         public static int targetFrameRate { get; set; } = -1;
 
         public static SystemLanguage systemLanguage => SystemLanguage.English;
+
+        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
 
         public static string persistentDataPath
             => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".game-data");
